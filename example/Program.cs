@@ -1,4 +1,4 @@
-// The mod loader's and the game's part: loads the plugin, fires Crowdfunder for a survivor with the items given.
+// The game's part: loads the plugin, fires Crowdfunder for a survivor with the items given.
 using System;
 using System.Globalization;
 using EntityStates.GoldGat;
@@ -8,7 +8,7 @@ using UnityEngine;
 new CrowdfunderFuel.Main().Awake();
 var survivor = new GoldGatFire
 {
-    gameObject = new GameObject("Commando"),
+    gameObject = new GameObject { name = "Commando" },
     bodyMaster = new CharacterMaster(),
     body = new CharacterBody { attackSpeed = float.Parse(args[2], CultureInfo.InvariantCulture) }
 };

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 
 namespace BepInEx
 {
@@ -35,9 +34,8 @@ namespace BepInEx.Configuration
 
     public class ConfigFile
     {
-        string path;
+        string path, written = "", last;
         Dictionary<string, string> found = new Dictionary<string, string>();
-        List<string[]> bound = new List<string[]>();
 
         public ConfigFile(string configPath, bool saveOnInit)
         {
@@ -64,10 +62,10 @@ namespace BepInEx.Configuration
             {
                 entry.Value = (T)Convert.ChangeType(text, typeof(T), CultureInfo.InvariantCulture);
             }
-            var value = key + " = " + Convert.ToString(entry.Value, CultureInfo.InvariantCulture).ToLowerInvariant();
-            bound.Add(new[] { section, description == null ? "" : "## " + description + "\n", value });
+            written += (section == last ? "" : "[" + (last = section) + "]\n\n") + (description == null ? "" : "## " + description + "\n");
+            written += key + " = " + Convert.ToString(entry.Value, CultureInfo.InvariantCulture).ToLowerInvariant() + "\n\n";
             Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, string.Concat(bound.GroupBy(b => b[0]).Select(s => "[" + s.Key + "]\n\n" + string.Concat(s.Select(b => b[1] + b[2] + "\n\n")))));
+            File.WriteAllText(path, written);
             return entry;
         }
     }

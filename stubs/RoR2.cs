@@ -11,7 +11,6 @@ namespace UnityEngine
     public class GameObject
     {
         public string name;
-        public GameObject(string name) { this.name = name; }
     }
 
     public static class Mathf

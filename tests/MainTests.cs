@@ -32,7 +32,7 @@ public class MainTests
 
     static double[] Fire(int gestures, int cells, float attackSpeed, bool master = true)
     {
-        var state = new GoldGatFire { gameObject = new GameObject("Commando"), body = new CharacterBody { attackSpeed = attackSpeed } };
+        var state = new GoldGatFire { gameObject = new GameObject { name = "Commando" }, body = new CharacterBody { attackSpeed = attackSpeed } };
         if (master)
         {
             state.bodyMaster = new CharacterMaster();
