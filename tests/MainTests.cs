@@ -96,7 +96,11 @@ public class MainTests
         GoldGatFire.windUpDuration = 2f;
         GoldGatFire.maxFireFrequency = 3f;
         GoldGatFire.damageCoefficient = 4f;
+        Main.BaseWindup.Value = 2f;
+        var other = new GoldGatFire();
+        other.OnEnter();
         Fire(2, 3, 2f);
+        other.OnExit();
         Assert.Equal(new[] { 2f, 3f, 4f }, new[] { GoldGatFire.windUpDuration, GoldGatFire.maxFireFrequency, GoldGatFire.damageCoefficient });
     }
 

@@ -31,6 +31,7 @@ namespace CrowdfunderFuel
         public float oldWindUp;
         public float oldMaxFire;
         public float oldDamage;
+        public int firing;
 
         public static String woolieString = "ExtremelyLow";
         public void Awake()
@@ -100,9 +101,12 @@ namespace CrowdfunderFuel
         {
             On.EntityStates.GoldGat.GoldGatFire.OnEnter += (orig, self) =>
             {
-                oldWindUp = GoldGatFire.windUpDuration;
-                oldMaxFire = GoldGatFire.maxFireFrequency;
-                oldDamage = GoldGatFire.damageCoefficient;
+                if (firing++ == 0)
+                {
+                    oldWindUp = GoldGatFire.windUpDuration;
+                    oldMaxFire = GoldGatFire.maxFireFrequency;
+                    oldDamage = GoldGatFire.damageCoefficient;
+                }
                 GoldGatFire.windUpDuration *= BaseWindup.Value;
                 GoldGatFire.maxFireFrequency *= MaxSpeed.Value;
                 if (EnableWoolie.Value)
@@ -145,6 +149,7 @@ namespace CrowdfunderFuel
                 GoldGatFire.windUpDuration = oldWindUp;
                 GoldGatFire.damageCoefficient = oldDamage;
                 GoldGatFire.maxFireFrequency = oldMaxFire;
+                firing--;
                 orig(self);
             };
 
