@@ -117,17 +117,17 @@ namespace CrowdfunderFuel
 
                 if (EnableCell.Value && (self.bodyMaster != null))
                 {
-                    int totalItems;
-                    int totalElites;
-                    totalItems = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.AutoCastEquipment);
-                    totalElites = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.EquipmentMagazine);
-                    if (totalItems > 0)
+                    int totalGestures;
+                    int totalCells;
+                    totalGestures = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.AutoCastEquipment);
+                    totalCells = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.EquipmentMagazine);
+                    if (totalGestures > 0)
                     {
-                        cdr = GestureModifier.Value * Mathf.Pow((1f - CellModifier.Value), (float)(totalItems + totalElites - 1));
+                        cdr = GestureModifier.Value * Mathf.Pow((1f - CellModifier.Value), (float)(totalGestures + totalCells - 1));
                     }
                     else
                     {
-                        cdr = (Mathf.Pow((1f - CellModifier.Value), (float)totalElites));
+                        cdr = (Mathf.Pow((1f - CellModifier.Value), (float)totalCells));
                     }
                     GoldGatFire.windUpDuration *= cdr;
                     if (EnableAS.Value)
