@@ -117,17 +117,15 @@ namespace CrowdfunderFuel
 
                 if (EnableCell.Value && (self.bodyMaster != null))
                 {
-                    int totalGestures;
-                    int totalCells;
-                    totalGestures = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.AutoCastEquipment);
-                    totalCells = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.EquipmentMagazine);
+                    int totalGestures = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.AutoCastEquipment);
+                    int totalCells = self.bodyMaster.inventory.GetItemCount(RoR2Content.Items.EquipmentMagazine);
                     if (totalGestures > 0)
                     {
-                        cdr = GestureModifier.Value * Mathf.Pow((1f - CellModifier.Value), (float)(totalGestures + totalCells - 1));
+                        cdr = GestureModifier.Value * Mathf.Pow((1f - CellModifier.Value), totalGestures + totalCells - 1);
                     }
                     else
                     {
-                        cdr = (Mathf.Pow((1f - CellModifier.Value), (float)totalCells));
+                        cdr = Mathf.Pow((1f - CellModifier.Value), totalCells);
                     }
                     GoldGatFire.windUpDuration *= cdr;
                     if (EnableAS.Value)
